@@ -13,7 +13,6 @@ using System.Data.OleDb;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
-using Exercise;
 
 namespace DBase_Test
 {
@@ -111,16 +110,13 @@ namespace DBase_Test
             {
                 foreach (DataRow row in oRs)
                 {
-                    // Each row needs at least four columns, otherwise ItemArray indexing throws
-                    // IndexOutOfRangeException; DBNull values print as empty strings.
-                    string l = row.ItemArray[0].ToString();
-                    string j = row.ItemArray[1].ToString();
-                    string n = row.ItemArray[2].ToString();
-                    string w = row.ItemArray[3].ToString();
+                    // Takes the values that the row has, at most the first four; DBNull values
+                    // print as empty strings.
+                    string[] werte = Array.ConvertAll(row.ItemArray, o => o.ToString());
 
                     // Indents two spaces and separates columns by four, e.g. values 1, A, B, C
                     // give "  1    A    B    C".
-                    TextBildung.AppendLine("  " + l + "    " + j + "    " + n + "    " + w);
+                    TextBildung.AppendLine("  " + string.Join("    ", werte, 0, Math.Min(werte.Length, 4)));
                 }
             }
             // An empty table leaves the editor blank, since nothing was appended.
