@@ -260,6 +260,7 @@ namespace DBase_Test
                             attribs.Add(s.Clone());
                             break;
                         case 'M':
+                            dummy = inStream.ReadBytes(f.size);
                             break;
                     }
                 }
