@@ -352,6 +352,7 @@ namespace DBase_Test
                 if (rk == null) { return ""; }
                 if (rk.GetValue(KeyName) != null) sValue = rk.GetValue(KeyName).ToString();
                 else sValue = "";
+                rk.Close();
                 return sValue;
             }
             catch (Exception ex)
@@ -373,6 +374,7 @@ namespace DBase_Test
                     lValue = (long)Convert.ToUInt64(sValue);
                 }
                 else lValue = 0;
+                rk.Close();
                 return lValue;
             }
             catch (Exception ex)
@@ -394,6 +396,7 @@ namespace DBase_Test
                     iValue = Convert.ToInt32(sValue);
                 }
                 else iValue = 0;
+                rk.Close();
                 return iValue;
             }
             catch (Exception ex)
@@ -416,6 +419,7 @@ namespace DBase_Test
                     lValue = Convert.ToUInt64(sValue);
                 }
                 else lValue = 0;
+                rk.Close();
                 return lValue;
             }
             catch (Exception ex)
@@ -439,6 +443,7 @@ namespace DBase_Test
                     lValue = Convert.ToDouble(sValue);
                 }
                 else lValue = 0;
+                rk.Close();
                 return lValue;
             }
             catch (Exception ex)
@@ -460,6 +465,7 @@ namespace DBase_Test
                     bValue = (iValue == 1);
                 }
                 else bValue = false;
+                rk.Close();
                 return bValue;
             }
             catch (Exception ex)
@@ -476,6 +482,7 @@ namespace DBase_Test
                 if (rk == null) { return false; }
                 rk.SetValue(KeyName, Value, RegistryValueKind.String);
 
+                rk.Close();
                 return true;
             }
             catch (Exception ex) { ErrorMsg(ex.ToString(), "Writing registry string" + KeyName.ToUpper()); return false; }
@@ -486,7 +493,8 @@ namespace DBase_Test
             {
                 var rk = Registry.CurrentUser.CreateSubKey(root);
                 if (rk == null) { return false; }
-                rk.SetValue(KeyName, Value, RegistryValueKind.DWord);
+                rk.SetValue(KeyName, Value, RegistryValueKind.QWord);
+                rk.Close();
                 return true;
             }
             catch (Exception ex) { ErrorMsg(ex.ToString(), "Writing registry long" + KeyName.ToUpper()); return false; }
@@ -499,6 +507,7 @@ namespace DBase_Test
                 var rk = Registry.CurrentUser.CreateSubKey(root);
                 if (rk == null) { return false; }
                 rk.SetValue(KeyName, Value, RegistryValueKind.DWord);
+                rk.Close();
                 return true;
             }
             catch (Exception ex) { ErrorMsg(ex.ToString(), "Writing registry int" + KeyName.ToUpper()); return false; }
@@ -510,6 +519,7 @@ namespace DBase_Test
                 var rk = Registry.CurrentUser.CreateSubKey(root);
                 if (rk == null) { return false; }
                 rk.SetValue(KeyName, Value.ToString(), RegistryValueKind.String);
+                rk.Close();
                 return true;
             }
             catch (Exception ex) { ErrorMsg(ex.ToString(), "Writing registry double" + KeyName.ToUpper()); return false; }
@@ -522,6 +532,7 @@ namespace DBase_Test
                 if (rk == null) { return false; }
                 if (Value) rk.SetValue(KeyName, 1, RegistryValueKind.DWord);
                 else rk.SetValue(KeyName, 0, RegistryValueKind.DWord);
+                rk.Close();
                 return true;
             }
             catch (Exception ex) { ErrorMsg(ex.ToString(), "Writing registry bool" + KeyName.ToUpper()); return false; }
@@ -545,7 +556,7 @@ namespace DBase_Test
 
         public static bool tryDecimalPosNeg(string error, TextBox tItem, out decimal deci)
         {
-            if (!decimal.TryParse(tItem.Text.Trim().Replace(',', '.'), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out deci))
+            if (!decimal.TryParse(tItem.Text.Trim().Replace(',', '.'), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out deci))
             {
                 ErrorMsg(error, "Hinweis"); tItem.Focus(); return false;
             }
@@ -590,6 +601,7 @@ namespace DBase_Test
                     iValue = Convert.ToInt32(sValue);
                 }
                 else iValue = 0;
+                rk.Close();
                 return iValue;
             }
             catch (Exception ex)
@@ -607,6 +619,7 @@ namespace DBase_Test
                 if (rk == null) { return ""; }
                 if (rk.GetValue(KeyName) != null) sValue = rk.GetValue(KeyName).ToString();
                 else sValue = "";
+                rk.Close();
                 return sValue;
             }
             catch (Exception ex)

@@ -20,7 +20,7 @@ namespace DBase_Test
             {
                 var h = new Dbheader3_rec();
 
-                inStream = new FileStream(filename, FileMode.Open);
+                inStream = new FileStream(filename, FileMode.Open, FileAccess.Read);
                 reader = new BinaryReader(inStream);
 
                 h.load(reader);
@@ -44,6 +44,7 @@ namespace DBase_Test
                     if (x == 0x0D) break;
                     inStream.Seek(pos, SeekOrigin.Begin);
                 }
+                inStream.Seek(h.headersize, SeekOrigin.Begin); // Datensätze beginnen nach dem Header, evtl. nach weiteren Bytes
                 sb2.AppendLine();
                 sb2.AppendLine("Felder");
                 foreach (var f in fields) sb2.AppendLine(f.ToString());
@@ -246,7 +247,7 @@ namespace DBase_Test
                         case 'L':
                             dummy = inStream.ReadBytes(f.size);
                             var ls = Encoding.ASCII.GetString(dummy).Trim();
-                            attribs.Add(ls.Equals("T") || ls.Equals("True") || ls.Equals("Wahr"));
+                            attribs.Add(ls.Equals("T") || ls.Equals("t") || ls.Equals("Y") || ls.Equals("y") || ls.Equals("True") || ls.Equals("Wahr"));
                             break;
                         case 'D':
                             dummy = inStream.ReadBytes(f.size);
@@ -260,6 +261,7 @@ namespace DBase_Test
                             attribs.Add(s.Clone());
                             break;
                         case 'M':
+                        default:
                             dummy = inStream.ReadBytes(f.size);
                             break;
                     }

@@ -11,9 +11,10 @@ namespace DBase_Test
         // gibt alle Datensätze als DataRowCollection
         public static DataRowCollection selectdBase(string path, string sql)
         {
+            OleDbConnection myconn = null;
             try
             {
-                var myconn = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Extended Properties=dBASE III; Data Source=" + path);
+                myconn = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Extended Properties=dBASE III; Data Source=" + path);
                 myconn.Open();
                 var adapter = new OleDbDataAdapter(sql, myconn);
 
@@ -25,6 +26,7 @@ namespace DBase_Test
             }
             catch (Exception ex)
             {
+                if (myconn != null) myconn.Close();
                 Basis.ErrorMsg("Fehler mit Select: \r\n" + sql + "\r\n" + ex, "Fehler selectdBase");
             }
             return null;

@@ -1,7 +1,7 @@
 /*
  * Shows the records of a user-chosen dBase file as text in the window's editor box, by one of two
  * routes. The first button opens a file dialog and passes the chosen path to readDbaseFile, which
- * splits it, builds a SELECT using the bare file name as the table name, gets rows from
+ * splits it, builds a SELECT using the bare file name, in brackets, as the table name, gets rows from
  * DbsdBase.selectdBase and prints the first four columns of each row. The second button hands the
  * path to a DBase instance and shows whatever string its readdBaseFile returns. Either route
  * replaces the editor's whole text.
@@ -97,7 +97,7 @@ namespace DBase_Test
             StringBuilder TextBildung = new StringBuilder();
 
             // Die Datenbank enthält logisch eine Basis und eine Tabelle. Die Datenbank stimmt mit der Datei überein
-            string select = "SELECT * FROM " + dBase;
+            string select = "SELECT * FROM [" + dBase + "]";
 
             // Die Felddaten aus der dBase-Datenbank holen
             DataRowCollection oRs = DbsdBase.selectdBase(filepath, select);

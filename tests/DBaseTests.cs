@@ -9,15 +9,17 @@ namespace DBase_Test.Tests
 {
     public class DBaseTests
     {
-        // Schreibt eine dBase-III-Datei: Header, je Feld 32 Byte, 0x0D, die Datensätze (jeweils mit Statusbyte), 0x1A.
+        // Schreibt eine dBase-Datei: Header, je Feld 32 Byte, 0x0D, bei Id 0x30 noch 263 Byte Backlink,
+        // die Datensätze (jeweils mit Statusbyte), 0x1A.
         private static string schreibeDbf(byte id, (string name, char typ, byte size, byte nk)[] felder, params string[] saetze)
         {
             var filename = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".dbf");
+            var backlink = id == 0x30 ? 263 : 0;
             using (var w = new BinaryWriter(File.Create(filename)))
             {
                 w.Write(new byte[] { id, 124, 1, 15 });
                 w.Write((uint)saetze.Length);
-                w.Write((ushort)(32 + 32 * felder.Length + 1));
+                w.Write((ushort)(32 + 32 * felder.Length + 1 + backlink));
                 w.Write((ushort)(1 + felder.Sum(f => f.size)));
                 w.Write(new byte[20]);
                 foreach (var f in felder)
@@ -32,6 +34,7 @@ namespace DBase_Test.Tests
                     w.Write(new byte[14]);
                 }
                 w.Write((byte)0x0D);
+                w.Write(new byte[backlink]);
                 foreach (var s in saetze) w.Write(Encoding.ASCII.GetBytes(s));
                 w.Write((byte)0x1A);
             }
@@ -65,15 +68,24 @@ namespace DBase_Test.Tests
         }
 
         [Fact]
-        public void readdBaseFile_liestNachMemofeldWeiter()
+        public void readdBaseFile_liestNachMemofeldUndUnbekanntemFeldtypWeiter()
         {
             var text = lies(schreibeDbf(0x83,
-                new[] { ("ID", 'N', (byte)4, (byte)0), ("NOTE", 'M', (byte)10, (byte)0), ("NAME", 'C', (byte)8, (byte)0) },
-                "    1         1Erste   ",
-                "    2         2Zweite  "));
+                new[] { ("ID", 'N', (byte)4, (byte)0), ("NOTE", 'M', (byte)10, (byte)0), ("BILD", 'B', (byte)10, (byte)0),
+                        ("NAME", 'C', (byte)8, (byte)0) },
+                "    1         1         1Erste   ",
+                "    2         2         2Zweite  "));
 
             Assert.Contains("anzDatensaetze:2" + Environment.NewLine + "1     Erste     " + Environment.NewLine
                 + "2     Zweite     " + Environment.NewLine, text);
+        }
+
+        [Fact]
+        public void readdBaseFile_liestDatensaetzeAbHeadersize()
+        {
+            var text = lies(schreibeDbf(0x30, new[] { ("NAME", 'C', (byte)8, (byte)0) }, " Erste   "));
+
+            Assert.Contains("anzDatensaetze:1" + Environment.NewLine + "Erste     " + Environment.NewLine, text);
         }
 
         [Fact]
