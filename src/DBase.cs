@@ -35,7 +35,6 @@ namespace DBase_Test
 
                     var field = new Field_rec();
                     field.load(reader);
-                    var s = field.fieldname;
                     fields.Add(field);
                     // Da letztes Feld oft verkürzt ist auf 0x0D folgt immer 0x0D !!
                     var pos = inStream.Position;
@@ -150,23 +149,19 @@ namespace DBase_Test
 
             public void load(BinaryReader inStream)
             {
-                var dummy = new byte[11];
-                dummy = inStream.ReadBytes(11);
-                fieldname = "";
+                var dummy = inStream.ReadBytes(11);
                 sb.Clear();
                 foreach (var bx in dummy)
                 {
                     if (bx == 0) break;
-                    var c = (char)bx;
-                    sb.Append(c + "");
+                    sb.Append((char)bx);
                 }
                 fieldname = sb.ToString();
-                var lang = fieldname.Length;
                 typ = (char)inStream.ReadByte();
                 fieldadr = inStream.ReadUInt32();
                 size = inStream.ReadByte();
                 nk = inStream.ReadByte();
-                if (typ == 'N') // distingish integer/float
+                if (typ == 'N') // distinguish integer/float
                 {
                     if (nk == 0) typ = 'I'; else typ = 'F';
                 }
@@ -209,21 +204,15 @@ namespace DBase_Test
                             dummy = inStream.ReadBytes(f.size);
                             sb.Clear();
                             for (var i = 0; i < f.size; i++)
-                            {
-                                var bb = dummy[i];
-                                sb.Append(((char)bb) + "");
-                            }
+                                sb.Append((char)dummy[i]);
                             var s = sb.ToString();
-                            attribs.Add(s.Trim().Clone());
+                            attribs.Add(s.Trim());
                             break;
                         case 'I':
                             dummy = inStream.ReadBytes(f.size);
                             sb.Clear();
                             for (var i = 0; i < f.size; i++)
-                            {
-                                var bb = dummy[i];
-                                sb.Append(((char)bb) + "");
-                            }
+                                sb.Append((char)dummy[i]);
                             s = sb.ToString();
                             int iV;
                             if (int.TryParse(s, out iV))
@@ -234,10 +223,7 @@ namespace DBase_Test
                             dummy = inStream.ReadBytes(f.size);
                             sb.Clear();
                             for (var i = 0; i < f.size; i++)
-                            {
-                                var bb = dummy[i];
-                                sb.Append(((char)bb) + "");
-                            }
+                                sb.Append((char)dummy[i]);
                             s = sb.ToString().Trim();
                             double dV;
                             if (double.TryParse(s, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out dV))
@@ -253,12 +239,9 @@ namespace DBase_Test
                             dummy = inStream.ReadBytes(f.size);
                             sb.Clear();
                             for (var i = 0; i < f.size; i++)
-                            {
-                                var bb = dummy[i];
-                                sb.Append(((char)bb) + "");
-                            }
+                                sb.Append((char)dummy[i]);
                             s = sb.ToString();
-                            attribs.Add(s.Clone());
+                            attribs.Add(s);
                             break;
                         case 'M':
                         default:
