@@ -18,8 +18,6 @@ namespace DBase_Test
             var width = ReadRegInt(regadr, title + "_Width1");
             var height = ReadRegInt(regadr, title + "_Height1");
 
-            var prW = (int)SystemParameters.PrimaryScreenWidth;
-            var prH = (int)SystemParameters.PrimaryScreenHeight;
             var swL = (int)SystemParameters.VirtualScreenLeft;
             var swW = (int)SystemParameters.VirtualScreenWidth;
             var swH = (int)SystemParameters.VirtualScreenHeight;
@@ -46,8 +44,7 @@ namespace DBase_Test
                 var iD = new FileInfo(destFilename);
                 var dD = iD.LastWriteTime;
                 var nD = dD.Year * 10000 + dD.Month * 100 + dD.Day;
-                var n = nS > nD;
-                return (nS > nD);
+                return nS > nD;
             }
             else return true;
         }
@@ -92,7 +89,7 @@ namespace DBase_Test
 
         public static string getProgPath2()
         {
-            return Environment.CurrentDirectory.EndsWith("\\") != false ? Environment.CurrentDirectory : Environment.CurrentDirectory + "\\";
+            return Environment.CurrentDirectory.EndsWith("\\") ? Environment.CurrentDirectory : Environment.CurrentDirectory + "\\";
         }
         public static string getProgPath()
         {
@@ -547,7 +544,7 @@ namespace DBase_Test
             {
                 ErrorMsg(error, "Hinweis"); tItem.Focus(); return false;
             }
-            if (deci < (decimal)0.1)
+            if (deci < 0.1M)
             {
                 ErrorMsg("Bitte geben Sie einen positiven Wert ein", "Hinweis"); tItem.Focus(); return false;
             }
@@ -580,7 +577,7 @@ namespace DBase_Test
             {
                 ErrorMsg(error, "Hinweis"); tItem.Focus(); return false;
             }
-            if (iValue < (decimal)0.1)
+            if (iValue < 0.1M)
             {
                 ErrorMsg("Bitte geben Sie einen positiven Wert ein", "Hinweis"); tItem.Focus(); return false;
             }
